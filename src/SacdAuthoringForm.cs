@@ -4444,13 +4444,9 @@ namespace sacd_authoring_app
 
 		private void on_exit( object sender, System.EventArgs e )
 		{
-            if( can_close() == true )
-            {
-                serialise_client_size();
-                serialise_empty_tape_check_setting();
-                serialise_marker_time_view_mode();
-                Application.Exit();
-            }
+            // Closing asks, closes the edit masters and keeps the settings once, through
+            // on_closing_app, as the window's close button does.
+            Close();
 
 			return;
         }
