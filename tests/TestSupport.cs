@@ -158,6 +158,7 @@ namespace sacd_authoring_app.tests
                 form.Closing -= (System.ComponentModel.CancelEventHandler)Delegate.CreateDelegate( typeof( System.ComponentModel.CancelEventHandler ), form, "on_closing_app" );
                 form.Dispose();
             }
+            forms.Clear();
             Environment.CurrentDirectory = old_folder;
             Directory.Delete( folder, true );
             remove_user_values();
