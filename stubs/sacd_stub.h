@@ -78,6 +78,10 @@ typedef struct
 /* stt.c */
 const stt_data *stt_current( void );
 
+/* tools.c */
+long dsd_scan_peaks( const dsdiff *d, const char *path, void ( *over )( uint32_t frame, void *context ), void *context );
+void write_chunk_header( FILE *f, const char *id, uint64_t size );
+
 /* common.c */
 char *utf16_to_utf8( const wchar16 *s );                          /* malloc'd; "" for NULL */
 void set_error( char *part, const char *format, ... );
