@@ -103,9 +103,9 @@ static void parse_dst( dsdiff *d, FILE *f, long pos, long end )
         else if( memcmp( head, "DSTF", 4 ) == 0 )
         {
             d->dstf_offset = realloc( d->dstf_offset, sizeof( long ) * ( d->dstf_count + 1 ) );
-            d->dstf_size = realloc( d->dstf_size, sizeof( uint32_t ) * ( d->dstf_count + 1 ) );
+            d->dstf_size = realloc( d->dstf_size, sizeof( uint64_t ) * ( d->dstf_count + 1 ) );
             d->dstf_offset[d->dstf_count] = pos + 12;
-            d->dstf_size[d->dstf_count++] = (uint32_t)size;
+            d->dstf_size[d->dstf_count++] = size;
         }
         pos += 12 + (long)( ( size + 1 ) & ~1ULL );
     }

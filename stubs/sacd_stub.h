@@ -43,7 +43,7 @@ typedef struct dsdiff
     uint32_t dst_frames;                /* FRTE count */
     uint32_t dstf_count;
     long *dstf_offset;                  /* each DSTF chunk's data */
-    uint32_t *dstf_size;
+    uint64_t *dstf_size;
     dsdiff_mark *marks;                 /* sorted by time */
     int mark_count;
     int has_sav;

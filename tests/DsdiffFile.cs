@@ -20,6 +20,8 @@ namespace sacd_authoring_app.tests
         public bool emid = true;
         public bool dst = false;
         public int? sav_status = null;
+        /// <summary>When set, a last DSTF chunk whose header claims this many bytes that the file lacks.</summary>
+        public ulong dst_frame_claim = 0;
         public ulong abss = 0;                          // DSD samples
         public List<ulong[]> marks = new List<ulong[]>(); // { DSD samples, type, flags }
         /// <summary>The byte at (channel, byte index within that channel).</summary>
@@ -51,11 +53,24 @@ namespace sacd_authoring_app.tests
             chunk( prop, "CMPR", Encoding.ASCII.GetBytes( dst ? "DST \x0bDST Encoded" : "DSD \x0enot compressed\0" ) );
             chunk( prop, "ABSS", time_code( abss ) );
             chunk( body, "PROP", prop.ToArray() );
+            MemoryStream diin = new MemoryStream();
+            if( emid ) chunk( diin, "EMID", Encoding.ASCII.GetBytes( "test-em" ) );
+            foreach( ulong[] m in marks )
+            {
+                byte[] text = Encoding.ASCII.GetBytes( "m" );
+                chunk( diin, "MARK", concat( time_code( m[0] ), be( 0, 4 ), be( m[1], 2 ), be( 0, 2 ), be( m[2], 2 ), be( (ulong)text.Length, 4 ), text ) );
+            }
+            chunk( body, "DIIN", diin.ToArray() );
             if( dst )
             {
                 MemoryStream sound = new MemoryStream();
                 chunk( sound, "FRTE", concat( be( (ulong)frames, 4 ), be( 75, 2 ) ) );
                 for( int f = 0; f < frames; f++ ) chunk( sound, "DSTF", new byte[] { 0x00, 0x55, 0xAA, 0x55 } );
+                if( dst_frame_claim != 0 )
+                {
+                    sound.Write( Encoding.ASCII.GetBytes( "DSTF" ), 0, 4 );
+                    sound.Write( be( dst_frame_claim, 8 ), 0, 8 );
+                }
                 chunk( body, "DST ", sound.ToArray() );
             }
             else
@@ -66,14 +81,6 @@ namespace sacd_authoring_app.tests
                     for( int c = 0; c < channels; c++ ) data[i * channels + c] = audio( c, i );
                 chunk( body, "DSD ", data );
             }
-            MemoryStream diin = new MemoryStream();
-            if( emid ) chunk( diin, "EMID", Encoding.ASCII.GetBytes( "test-em" ) );
-            foreach( ulong[] m in marks )
-            {
-                byte[] text = Encoding.ASCII.GetBytes( "m" );
-                chunk( diin, "MARK", concat( time_code( m[0] ), be( 0, 4 ), be( m[1], 2 ), be( 0, 2 ), be( m[2], 2 ), be( (ulong)text.Length, 4 ), text ) );
-            }
-            chunk( body, "DIIN", diin.ToArray() );
             if( sav_status != null ) chunk( body, "SAV ", be( (ulong)sav_status.Value, 2 ) );
 
             using( FileStream file = File.Create( path ) )

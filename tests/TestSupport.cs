@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using NUnit.Framework;
@@ -61,6 +62,29 @@ namespace sacd_authoring_app.tests
             }
             return rows;
         }
+    }
+
+    public static class Native
+    {
+        /// <summary>The library's standard output (fd 1) or error (fd 2) while the action runs.</summary>
+        public static string output( Action action, int fd = 1 )
+        {
+            string file = Path.GetTempFileName();
+            int saved = dup( fd );
+            using( FileStream out_file = new FileStream( file, FileMode.Create ) )
+            {
+                dup2( (int)out_file.SafeFileHandle.DangerousGetHandle(), fd );
+                action();
+                dup2( saved, fd );
+                close( saved );
+            }
+            string text = File.ReadAllText( file );
+            File.Delete( file );
+            return text;
+        }
+        [DllImport( "libc" )] static extern int dup( int fd );
+        [DllImport( "libc" )] static extern int dup2( int fd, int fd2 );
+        [DllImport( "libc" )] static extern int close( int fd );
     }
 
     /// <summary>

@@ -28,24 +28,6 @@ namespace sacd_authoring_app.tests
             sacd.SACD_ResetSttData( 7 );
         }
 
-        /// <summary>The library's standard output while the action runs.</summary>
-        static string native_output( Action action )
-        {
-            string file = Path.GetTempFileName();
-            int saved = dup( 1 );
-            using( FileStream out_file = new FileStream( file, FileMode.Create ) )
-            {
-                dup2( (int)out_file.SafeFileHandle.DangerousGetHandle(), 1 );
-                action();
-                dup2( saved, 1 );
-            }
-            string text = File.ReadAllText( file );
-            File.Delete( file );
-            return text;
-        }
-        [DllImport( "libc" )] static extern int dup( int fd );
-        [DllImport( "libc" )] static extern int dup2( int fd, int fd2 );
-
         [Test]
         public void locate_stt_loads_the_text_and_the_buttons_show_its_parts()
         {
@@ -59,9 +41,9 @@ namespace sacd_authoring_app.tests
             Assert.AreEqual( 1, sacd.SACD_Get2ChTrackOffset() );
             Assert.IsFalse( sacd.SACD_IsSttDataModified() );
             Assert.AreEqual( "master.title=Night Music\nmaster.artist=The Players\n",
-                             native_output( delegate { Reach.handler( form, "on_stt_master" ); } ) );
-            Assert.That( native_output( delegate { Reach.handler( form, "on_stt_two_channel" ); } ), Is.StringContaining( "2ch.track=Fugue\n" ) );
-            Assert.That( native_output( delegate { Reach.handler( form, "on_stt_multi_channel" ); } ), Is.StringContaining( "mch.track=Surround One\n" ) );
+                             Native.output( delegate { Reach.handler( form, "on_stt_master" ); } ) );
+            Assert.That( Native.output( delegate { Reach.handler( form, "on_stt_two_channel" ); } ), Is.StringContaining( "2ch.track=Fugue\n" ) );
+            Assert.That( Native.output( delegate { Reach.handler( form, "on_stt_multi_channel" ); } ), Is.StringContaining( "mch.track=Surround One\n" ) );
         }
 
         [Test]
@@ -85,7 +67,7 @@ namespace sacd_authoring_app.tests
 
             Reach.handler( form, "on_copy_2ch_to_mch_stt" );
             Assert.AreEqual( 2, sacd.SACD_GetMultiChNumberOfTracks() );
-            Assert.That( native_output( delegate { Reach.handler( form, "on_stt_multi_channel" ); } ), Is.StringContaining( "mch.track=Prelude\nmch.track=Fugue\n" ) );
+            Assert.That( Native.output( delegate { Reach.handler( form, "on_stt_multi_channel" ); } ), Is.StringContaining( "mch.track=Prelude\nmch.track=Fugue\n" ) );
 
             Reach.handler( form, "on_reset_2ch_stt" );
             Assert.AreEqual( 0, sacd.SACD_Get2ChNumberOfTracks() );
