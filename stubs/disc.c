@@ -27,19 +27,19 @@ typedef struct
     int set;
     uint8_t format, channels, track_offset, track_count;
     uint32_t frames, start, sectors;
-    char em_file[4096];
+    char *em_file;                      /* kept apart: named before the disc is prepared */
     disc_track tracks[256];
     int text_set;
     stt_area text;
 } disc_area;
 
 static char two_error[ERROR_SIZE], mch_error[ERROR_SIZE], master_error[ERROR_SIZE], image_error[ERROR_SIZE];
+static char app_name[256], two_em_file[4096], mch_em_file[4096];
 
 static struct
 {
     int prepared;
     uint8_t type;
-    char app_name[256];
     uint32_t two_toc_1, two_toc_2, mch_toc_1, mch_toc_2;
     uint16_t two_toc_size, mch_toc_size;
     char *title, *artist;
@@ -72,8 +72,10 @@ void SACD_DeleteDisc( void )
     memset( &disc, 0, sizeof( disc ) );
     disc.two.toc_id = "TWOCHTOC";
     disc.two.error = two_error;
+    disc.two.em_file = two_em_file;
     disc.mch.toc_id = "MULCHTOC";
     disc.mch.error = mch_error;
+    disc.mch.em_file = mch_em_file;
 }
 
 BOOL SACD_PrepareDisc( BOOL includes_2_ch_area, BOOL includes_multi_channel_area )
@@ -85,9 +87,9 @@ BOOL SACD_PrepareDisc( BOOL includes_2_ch_area, BOOL includes_multi_channel_area
 }
 
 void SACD_SetDiscType( uint8_t disc_type ) { disc.type = disc_type; }
-void SACD_SetEditAppName( const wchar16 *appname ) { utf16_copy( disc.app_name, sizeof( disc.app_name ), appname ); }
-void SACD_Set2ChEMfilename( const wchar16 *pathname ) { utf16_copy( disc.two.em_file, sizeof( disc.two.em_file ), pathname ); }
-void SACD_SetMultiChEMfilename( const wchar16 *pathname ) { utf16_copy( disc.mch.em_file, sizeof( disc.mch.em_file ), pathname ); }
+void SACD_SetEditAppName( const wchar16 *appname ) { utf16_copy( app_name, sizeof( app_name ), appname ); }
+void SACD_Set2ChEMfilename( const wchar16 *pathname ) { utf16_copy( two_em_file, sizeof( two_em_file ), pathname ); }
+void SACD_SetMultiChEMfilename( const wchar16 *pathname ) { utf16_copy( mch_em_file, sizeof( mch_em_file ), pathname ); }
 
 /* The track area's length in sectors, or 0 with the area's error message. */
 static uint32_t set_area_data( disc_area *a, uint8_t format, uint32_t frames, uint8_t offset, uint8_t tracks,
@@ -356,7 +358,7 @@ BOOL SACD_ImageFileWriteMasterTocArea( uint32_t *sector_number )
     put_be32( toc + 19, disc.mch_toc_1 );
     put_be32( toc + 23, disc.mch_toc_2 );
     put_be16( toc + 27, disc.mch_toc_size );
-    snprintf( (char *)toc + 29, 256, "%s", disc.app_name );
+    snprintf( (char *)toc + 29, 256, "%s", app_name );
     snprintf( (char *)toc + 285, 1024, "%s", disc.title ? disc.title : "" );
     snprintf( (char *)toc + 1309, 1024, "%s", disc.artist ? disc.artist : "" );
     for( int copy = 0; copy < 3; copy++ )
@@ -498,7 +500,7 @@ BOOL SACD_CreateCMReport( const wchar16 *pathname, BOOL overs_logged )
     uint32_t total = disc.mch.set ? disc.mch_toc_2 + disc.mch_toc_size : disc.two_toc_2 + disc.two_toc_size;
     fprintf( f, "<html><head><title>SACD CM report</title></head><body>\n<h1>SACD cutting master report</h1>\n" );
     fprintf( f, "<p>Authored with: %s<br>Disc type: %s<br>Total sectors: %u<br>Overs logged: %s</p>\n",
-             disc.app_name, disc.type < 3 ? types[disc.type] : "unknown", total, overs_logged ? "yes" : "no" );
+             app_name, disc.type < 3 ? types[disc.type] : "unknown", total, overs_logged ? "yes" : "no" );
     report_area( f, "2 channel", &disc.two );
     report_area( f, "Multi channel", &disc.mch );
     fprintf( f, "</body></html>\n" );

@@ -7,11 +7,11 @@ using NUnit.Framework;
 
 namespace sacd_authoring_app.tests
 {
-    [TestFixture]
-    public class CreateCmTests : FormTest
+    /// <summary>What the CM tests share: an edit master, a window ready to write a CM.</summary>
+    public class CmTest : FormTest
     {
         static readonly byte[] BALANCED = { 0x55, 0xAA, 0x33, 0xCC, 0x0F, 0xF0, 0x5A, 0xA5 };
-        const string REPORTS = "c:\\SACD Author\\Night\\";
+        protected const string REPORTS = "c:\\SACD Author\\Night\\";
 
         /// <summary>Three tracks and one index in 40 frames of level-0 audio.</summary>
         protected DsdiffFile three_tracks( int channels = 2 )
@@ -40,6 +40,11 @@ namespace sacd_authoring_app.tests
             return Encoding.ASCII.GetString( image, n * 2048, length );
         }
 
+    }
+
+    [TestFixture]
+    public class CreateCmTests : CmTest
+    {
         [Test]
         public void create_cm_writes_a_3_in_14_image_and_its_reports()
         {
@@ -71,6 +76,8 @@ namespace sacd_authoring_app.tests
             StringAssert.Contains( "<tr><td>2</td><td>00:00:12</td><td>00:00:13</td></tr>", report );
             StringAssert.Contains( "<tr><td>3</td><td>00:00:25</td><td>00:00:15</td></tr>", report );
             StringAssert.Contains( "Total sectors: 837", report );
+            StringAssert.Contains( "Authored with: BriveNia Super Audio CD Author v1.1", report );
+            StringAssert.Contains( "Edit master: " + path( "take.dff" ) + "<br>Format: 3 frames in 14 sectors", report );
             StringAssert.Contains( "There are no overs.", File.ReadAllText( path( REPORTS + "sacd_cm_overs.htm" ) ) );
         }
 
