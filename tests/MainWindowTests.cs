@@ -239,6 +239,19 @@ namespace sacd_authoring_app.tests
         }
 
         [Test]
+        public void about_box_shows_the_version_and_help_needs_its_own_program()
+        {
+            SacdAuthoringForm form = new_form();
+
+            List<string> seen = Modal.run( delegate {
+                Reach.handler( form, "on_launch_about_box" );
+                Reach.handler( form, "on_launch_author_help_files" ); }, DialogResult.OK, DialogResult.OK );
+
+            Assert.AreEqual( "BriveNia Super Audio CD Author\n\nVersion:  1.1\n\nCopyright (C) VelbeMex. All rights reserved.", seen[0] );
+            Assert.AreEqual( "No help file was found.", seen[1] );
+        }
+
+        [Test]
         public void exit_confirms_once_and_closes_the_edit_masters()
         {
             SacdAuthoringForm form = new_form();
