@@ -180,12 +180,17 @@ dsdiff *dsdiff_open_read( const char *path, int zero_offsets )
     return d;
 }
 
-void dsdiff_free( dsdiff *d )
+static void free_data( dsdiff *d )
 {
     free( d->channel_ids );
     free( d->dstf_offset );
     free( d->dstf_size );
     free( d->marks );
+}
+
+void dsdiff_free( dsdiff *d )
+{
+    free_data( d );
     free( d );
 }
 
@@ -262,10 +267,7 @@ BOOL SACD_ReadDSDIFFFile( void *handle, BOOL flag_zero_marker_offsets )
     dsdiff *r = dsdiff_open_read( d->path, flag_zero_marker_offsets );
     if( r == NULL ) return FALSE;
     dsdiff *next = d->next;
-    free( d->channel_ids );
-    free( d->dstf_offset );
-    free( d->dstf_size );
-    free( d->marks );
+    free_data( d );
     *d = *r;
     d->next = next;
     free( r );
@@ -278,9 +280,11 @@ void SACD_CloseDSDIFF( void *handle )
     {
         if( *p == handle )
         {
+            /* The handle's memory is kept, so that no later handle has the same value as one the
+               form still holds after closing it. */
             dsdiff *d = *p;
             *p = d->next;
-            dsdiff_free( d );
+            free_data( d );
             return;
         }
     }
