@@ -62,6 +62,34 @@ void put_be16( unsigned char *p, uint16_t v ) { p[0] = v >> 8; p[1] = (unsigned 
 void put_be32( unsigned char *p, uint32_t v ) { put_be16( p, v >> 16 ); put_be16( p + 2, (uint16_t)v ); }
 void put_be64( unsigned char *p, uint64_t v ) { put_be32( p, (uint32_t)( v >> 32 ) ); put_be32( p + 4, (uint32_t)v ); }
 
+/* A DSDIFF time code (U16 hours, U8 minutes, U8 seconds, U32 samples) in samples at rate. */
+uint64_t time_code_samples( const unsigned char *p, uint32_t rate )
+{
+    return ( ( (uint64_t)be16( p ) * 60 + p[2] ) * 60 + p[3] ) * rate + be32( p + 4 );
+}
+
+void put_time_code( unsigned char *p, uint64_t samples, uint32_t rate )
+{
+    uint64_t seconds = samples / rate;
+    put_be16( p, (uint16_t)( seconds / 3600 ) );
+    p[2] = seconds / 60 % 60;
+    p[3] = seconds % 60;
+    put_be32( p + 4, (uint32_t)( samples % rate ) );
+}
+
+int copy_bytes( FILE *in, long offset, uint64_t size, FILE *out )
+{
+    unsigned char buf[65536];
+    if( fseek( in, offset, SEEK_SET ) != 0 ) return 0;
+    while( size > 0 )
+    {
+        size_t part = size < sizeof( buf ) ? (size_t)size : sizeof( buf );
+        if( fread( buf, 1, part, in ) != part || fwrite( buf, 1, part, out ) != part ) return 0;
+        size -= part;
+    }
+    return 1;
+}
+
 /* The AIT tape drives are a device: none is found, so CMs go to a disk image. */
 void SACD_ScanAITDrives( BOOL *has_first_AIT_drive, BOOL *has_second_AIT_drive )
 {

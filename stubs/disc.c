@@ -380,8 +380,6 @@ static BOOL write_area_toc( const disc_area *a, uint32_t *n )
 BOOL SACD_ImageFileWrite2ChAreaToc( uint32_t *sector_number ) { return write_area_toc( &disc.two, sector_number ); }
 BOOL SACD_ImageFileWriteMultiChAreaToc( uint32_t *sector_number ) { return write_area_toc( &disc.mch, sector_number ); }
 
-static void log_over( uint32_t frame, void *log ) { fprintf( log, "%u\n", frame ); }
-
 /* The file's audio in exactly the sectors that the area data reported. */
 static BOOL write_track_area( uint32_t *n, uint16_t format, uint32_t frames, BOOL *missing, const char *path, const char *overs_log )
 {
@@ -390,11 +388,11 @@ static BOOL write_track_area( uint32_t *n, uint16_t format, uint32_t frames, BOO
     BOOL ok = TRUE;
     *missing = f == NULL;
     if( f == NULL ) return TRUE;
-    if( image == NULL ) d = NULL;
-    if( d == NULL )
+    if( d == NULL || image == NULL )
     {
         fclose( f );
-        set_error( image_error, "The edit master %s can't be read.", path );
+        if( d != NULL ) dsdiff_free( d );
+        set_error( image_error, image == NULL ? "No image file is open." : "The edit master %s can't be read.", path );
         return FALSE;
     }
     if( format == FORMAT_DST )
@@ -402,31 +400,29 @@ static BOOL write_track_area( uint32_t *n, uint16_t format, uint32_t frames, BOO
         uint64_t bytes = 0;
         for( uint32_t i = 0; ok && i < d->dstf_count; i++ )
         {
-            unsigned char *frame = malloc( d->dstf_size[i] + 1 );
-            ok = fseek( f, d->dstf_offset[i], SEEK_SET ) == 0 && fread( frame, 1, d->dstf_size[i], f ) == d->dstf_size[i] &&
-                 fwrite( frame, 1, d->dstf_size[i], image ) == d->dstf_size[i];
+            ok = copy_bytes( f, d->dstf_offset[i], d->dstf_size[i], image );
             bytes += d->dstf_size[i];
-            free( frame );
         }
         ok = ok && write_zeros( ( SECTOR - bytes % SECTOR ) % SECTOR );
         *n += (uint32_t)( ( bytes + SECTOR - 1 ) / SECTOR );
     }
     else
     {
-        uint32_t group = 3 * dsdiff_frame_bytes( d ) * d->channels, per_group = format == FORMAT_3_IN_14 ? 14 : 16;
-        unsigned char *buf = malloc( group );
+        uint32_t frame = dsdiff_frame_bytes( d ) * d->channels, per_group = format == FORMAT_3_IN_14 ? 14 : 16;
+        unsigned char *buf = malloc( 3 * frame );
         FILE *log = ( overs_log != NULL && *overs_log ) ? fopen( overs_log, "w" ) : NULL;
         ok = fseek( f, d->audio_offset, SEEK_SET ) == 0;
         for( uint32_t done = 0; ok && done < frames; done += 3 )
         {
-            size_t want = (size_t)( frames - done < 3 ? frames - done : 3 ) * ( group / 3 );
-            ok = fread( buf, 1, want, f ) == want && write_sectors( n, buf, want, per_group );
+            uint32_t in_group = frames - done < 3 ? frames - done : 3;
+            ok = fread( buf, 1, (size_t)in_group * frame, f ) == (size_t)in_group * frame &&
+                 write_sectors( n, buf, (size_t)in_group * frame, per_group );
+            for( uint32_t i = 0; ok && log != NULL && i < in_group; i++ )
+            {
+                if( dsd_frame_over_limit( buf + (size_t)i * frame, frame, d->channels ) ) fprintf( log, "%u\n", done + i );
+            }
         }
-        if( log != NULL )
-        {
-            dsd_scan_peaks( d, path, log_over, log );
-            fclose( log );
-        }
+        if( log != NULL ) fclose( log );
         free( buf );
     }
     if( !ok ) set_error( image_error, "The track area of %s could not be written.", path );

@@ -57,7 +57,7 @@ static int parse_prop( dsdiff *d, FILE *f, long pos, long end )
         }
         else if( memcmp( head, "ABSS", 4 ) == 0 && read_at( f, data, buf, 8 ) )
         {
-            d->abss = ( ( (uint64_t)be16( buf ) * 60 + buf[2] ) * 60 + buf[3] ) * d->rate + be32( buf + 4 );
+            d->abss = time_code_samples( buf, d->rate );
         }
         pos = data + (long)( ( size + 1 ) & ~1ULL );
     }
@@ -66,7 +66,7 @@ static int parse_prop( dsdiff *d, FILE *f, long pos, long end )
 
 static void add_mark( dsdiff *d, const unsigned char *m, int zero_offsets )
 {
-    int64_t time = (int64_t)( ( (uint64_t)be16( m ) * 60 + m[2] ) * 60 + m[3] ) * d->rate + be32( m + 4 );
+    int64_t time = (int64_t)time_code_samples( m, d->rate );
     if( !zero_offsets ) time += (int32_t)be32( m + 8 );
     d->marks = realloc( d->marks, sizeof( dsdiff_mark ) * ( d->mark_count + 1 ) );
     d->marks[d->mark_count].time = time < 0 ? 0 : (uint64_t)time;

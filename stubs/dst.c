@@ -7,19 +7,6 @@
 #include <stdlib.h>
 #include <string.h>
 
-static int copy_bytes( FILE *in, long offset, uint64_t size, FILE *out )
-{
-    unsigned char buf[65536];
-    if( fseek( in, offset, SEEK_SET ) != 0 ) return 0;
-    while( size > 0 )
-    {
-        size_t part = size < sizeof( buf ) ? (size_t)size : sizeof( buf );
-        if( fread( buf, 1, part, in ) != part || fwrite( buf, 1, part, out ) != part ) return 0;
-        size -= part;
-    }
-    return 1;
-}
-
 /* The sub-chunks of a PROP or DIIN chunk, as they'll be written: CMPR says DST, markers lose
    their offsets. Returns the new chunk's data (form type included for PROP). */
 static unsigned char *rewrite_local_chunks( const dsdiff *d, FILE *in, long offset, uint64_t size, size_t *out_size )
@@ -43,12 +30,8 @@ static unsigned char *rewrite_local_chunks( const dsdiff *d, FILE *in, long offs
         if( memcmp( src + pos, "MARK", 4 ) == 0 && sub >= 22 )
         {
             unsigned char *m = out + n + 12;
-            int64_t time = (int64_t)( ( (uint64_t)be16( m ) * 60 + m[2] ) * 60 + m[3] ) * d->rate + be32( m + 4 ) + (int32_t)be32( m + 8 );
-            uint64_t t = time < 0 ? 0 : (uint64_t)time, seconds = t / d->rate;
-            put_be16( m, (uint16_t)( seconds / 3600 ) );
-            m[2] = seconds / 60 % 60;
-            m[3] = seconds % 60;
-            put_be32( m + 4, (uint32_t)( t % d->rate ) );
+            int64_t time = (int64_t)time_code_samples( m, d->rate ) + (int32_t)be32( m + 8 );
+            put_time_code( m, time < 0 ? 0 : (uint64_t)time, d->rate );
             put_be32( m + 8, 0 );
         }
         n += whole;

@@ -79,12 +79,15 @@ typedef struct
 const stt_data *stt_current( void );
 
 /* tools.c */
-long dsd_scan_peaks( const dsdiff *d, const char *path, void ( *over )( uint32_t frame, void *context ), void *context );
+int dsd_frame_over_limit( const unsigned char *frame, uint32_t size, int channels );
 void write_chunk_header( FILE *f, const char *id, uint64_t size );
 
 /* common.c */
 char *utf16_to_utf8( const wchar16 *s );                          /* malloc'd; "" for NULL */
 void set_error( char *part, const char *format, ... );
+uint64_t time_code_samples( const unsigned char *p, uint32_t rate );
+void put_time_code( unsigned char *p, uint64_t samples, uint32_t rate );
+int copy_bytes( FILE *in, long offset, uint64_t size, FILE *out );
 BOOL copy_error( const char *part, wchar16 *buf, int *len );
 uint32_t be32( const unsigned char *p );
 uint16_t be16( const unsigned char *p );

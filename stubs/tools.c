@@ -7,7 +7,7 @@
 /* 0 dB SACD is 50 % modulation; +3.10 dB SACD is a level of 0.7144. */
 #define MAX_PEAK_LEVEL 0.7144
 
-int dsd_window_over_limit( const unsigned char *window, int stride )
+static int window_over_limit( const unsigned char *window, int stride )
 {
     int ones = 0;
     for( int i = 0; i < 8; i++ ) ones += __builtin_popcount( window[i * stride] );
@@ -15,9 +15,17 @@ int dsd_window_over_limit( const unsigned char *window, int stride )
     return ( level < 0 ? -level : level ) > MAX_PEAK_LEVEL;
 }
 
-/* Calls over( frame, channel ) for each 64-sample window past the limit; -1 when the audio
-   can't be read, else the number of such windows. */
-long dsd_scan_peaks( const dsdiff *d, const char *path, void ( *over )( uint32_t frame, void *context ), void *context )
+/* The 64-sample windows, of any channel, past the limit in size bytes of interleaved audio. */
+int dsd_frame_over_limit( const unsigned char *frame, uint32_t size, int channels )
+{
+    int count = 0;
+    for( uint32_t w = 0; w + 8 * channels <= size; w += 8 * channels )
+        for( int c = 0; c < channels; c++ ) count += window_over_limit( frame + w + c, channels );
+    return count;
+}
+
+/* The windows past the limit in the plain audio, or -1 when it can't be read. */
+static long scan_peaks( const dsdiff *d, const char *path )
 {
     FILE *f = fopen( path, "rb" );
     uint32_t frame_size = dsdiff_frame_bytes( d ) * d->channels, frames = dsdiff_frames( d );
@@ -26,12 +34,8 @@ long dsd_scan_peaks( const dsdiff *d, const char *path, void ( *over )( uint32_t
     if( f == NULL || d->is_dst || fseek( f, d->audio_offset, SEEK_SET ) != 0 ) count = -1;
     for( uint32_t n = 0; count >= 0 && n < frames; n++ )
     {
-        int frame_over = 0;
-        if( fread( frame, 1, frame_size, f ) != frame_size ) { count = -1; break; }
-        for( uint32_t w = 0; w + 8 * d->channels <= frame_size; w += 8 * d->channels )
-            for( int c = 0; c < d->channels; c++ )
-                if( dsd_window_over_limit( frame + w + c, d->channels ) ) { count++; frame_over = 1; }
-        if( frame_over && over != NULL ) over( n, context );
+        if( fread( frame, 1, frame_size, f ) != frame_size ) count = -1;
+        else count += dsd_frame_over_limit( frame, frame_size, d->channels );
     }
     if( f != NULL ) fclose( f );
     free( frame );
@@ -41,7 +45,7 @@ long dsd_scan_peaks( const dsdiff *d, const char *path, void ( *over )( uint32_t
 BOOL SACD_DSDIFFVerifyMaxPeak( void *formdsd_handle, const char *filename, BOOL *had_error )
 {
     dsdiff *d = dsdiff_live( formdsd_handle );
-    long over = ( d != NULL && d->read_ok ) ? dsd_scan_peaks( d, filename, NULL, NULL ) : -1;
+    long over = ( d != NULL && d->read_ok ) ? scan_peaks( d, filename ) : -1;
     *had_error = over < 0;
     return over <= 0;
 }
@@ -66,7 +70,7 @@ BOOL SACD_DeinterleaveDSDIFF( const char *file_name, uint8_t no_channels, uint32
     size_t base = strlen( file_name );
     if( base >= 4 && strcasecmp( file_name + base - 4, ".dff" ) == 0 ) base -= 4;
     uint64_t per_channel = d->audio_size / d->channels;
-    uint64_t abss = (uint64_t)absolute_start_sample_in_frames * ( d->rate / 75 ), seconds = abss / d->rate;
+    uint64_t abss = (uint64_t)absolute_start_sample_in_frames * ( d->rate / 75 );
     unsigned char prop[4 + 16 + 12 + 6 + 12 + 20 + 12 + 8], *p = prop, *bytes = malloc( d->channels );
     FILE *in = fopen( file_name, "rb" );
     int ok = in != NULL;
@@ -74,8 +78,7 @@ BOOL SACD_DeinterleaveDSDIFF( const char *file_name, uint8_t no_channels, uint32
     memcpy( p, "FS  ", 4 ); put_be64( p + 4, 4 ); put_be32( p + 12, d->rate ); p += 16;
     memcpy( p, "CHNL", 4 ); put_be64( p + 4, 6 ); put_be16( p + 12, 1 ); p += 18;
     memcpy( p, "CMPR", 4 ); put_be64( p + 4, 20 ); memcpy( p + 12, "DSD \016not compressed\0", 20 ); p += 32;
-    memcpy( p, "ABSS", 4 ); put_be64( p + 4, 8 ); put_be16( p + 12, (uint16_t)( seconds / 3600 ) );
-    p[14] = seconds / 60 % 60; p[15] = seconds % 60; put_be32( p + 16, (uint32_t)( abss % d->rate ) );
+    memcpy( p, "ABSS", 4 ); put_be64( p + 4, 8 ); put_time_code( p + 12, abss, d->rate );
     for( int c = 0; ok && c < no_channels; c++ )
     {
         char name[4096];
