@@ -169,7 +169,12 @@ namespace sacd_authoring_app
 																			 uint index_start_tc ); 
 	
 	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern bool SACD_Set2ChAreaText();
-	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern string SACD_Get2ChAreaErrorString();
+	/// <summary>
+	/// The returned text stays the library's own buffer, so it comes back as a pointer for
+	/// Marshal.PtrToStringUni; a string return would have the marshaler free it. The same holds for
+	/// the multi-channel, master and image file variants.
+	/// </summary>
+	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern IntPtr SACD_Get2ChAreaErrorString();
 	/// <summary>
 	/// This variant writes into a caller-supplied StringBuilder, with its capacity set as for
 	/// SACD_DSDIFFGetSpecifiedString.
@@ -221,7 +226,7 @@ namespace sacd_authoring_app
 
 	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern bool SACD_SetMultiChAreaText();
 
-	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern string SACD_GetMultiChAreaErrorString();
+	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern IntPtr SACD_GetMultiChAreaErrorString();
 
 	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern bool SACD_GetMultiChAreaErrorStringEx( StringBuilder name, ref int name_length );
 
@@ -249,7 +254,7 @@ namespace sacd_authoring_app
 
 	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern bool SACD_SetMasterText();
 
-	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern string SACD_GetMasterErrorString();
+	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern IntPtr SACD_GetMasterErrorString();
 
 	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern bool SACD_GetMasterErrorStringEx( StringBuilder name,
 																																						  ref int name_length );
@@ -386,7 +391,7 @@ namespace sacd_authoring_app
 
 	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern void SACD_CloseProgressDialog();
 
-	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern string SACD_GetImageFileErrorString();
+	[DllImport("SACD.dll", CharSet=CharSet.Unicode, CallingConvention=CallingConvention.StdCall)]  public static extern IntPtr SACD_GetImageFileErrorString();
 
 	/// <summary>
 	/// Same buffer convention as the other ErrorStringEx calls: a StringBuilder of set Capacity
