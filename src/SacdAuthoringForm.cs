@@ -1189,6 +1189,7 @@ namespace sacd_authoring_app
             object cx = sacd_subkey.GetValue("author cx");
             if (cx == null)
             {
+                sacd_subkey.Close();
                 return client_size;
             }
 
@@ -1198,6 +1199,7 @@ namespace sacd_authoring_app
 
             if (cy == null)
             {
+                sacd_subkey.Close();
                 return client_size;
             }
 
@@ -1330,6 +1332,7 @@ namespace sacd_authoring_app
                 return TIMECODE_FORMAT_DSD_FRAMES;
             }
 
+            sacd_subkey.Close();
             return (int)opt;
         }
 
@@ -1641,7 +1644,7 @@ namespace sacd_authoring_app
                     }
 
                     save_stt_file(filepath.ToString(), false);
-                    mop_up_sacd_stt_unsaved_changes();
+                    return mop_up_sacd_stt_unsaved_changes();
                 }
                 else if (result == DialogResult.Cancel)
                 {
@@ -1740,6 +1743,7 @@ namespace sacd_authoring_app
             }
 
             object image_to_HD = sacd_subkey.GetValue("Disc image to HD", false);
+            sacd_subkey.Close();
             if (image_to_HD == null)
             {
                 return true;
@@ -2505,6 +2509,9 @@ namespace sacd_authoring_app
                 }
 
                 sacd.SACD_CloseDSDIFF( this.m_2ch_em_handle );
+                this.m_2ch_em_handle = IntPtr.Zero;
+                this.m_two_chan_em_filepath.Text = "";
+                this.m_two_chan_pq_list_view.Items.Clear();
             }
 
             if( this.m_multi_ch_em_handle != IntPtr.Zero )
@@ -2515,6 +2522,9 @@ namespace sacd_authoring_app
                 }
 
                 sacd.SACD_CloseDSDIFF( this.m_multi_ch_em_handle );
+                this.m_multi_ch_em_handle = IntPtr.Zero;
+                this.m_multi_chan_em_filepath.Text = "";
+                this.m_multi_chan_pq_list_view.Items.Clear();
             }
 
             // check for saved stt data
@@ -4232,21 +4242,36 @@ namespace sacd_authoring_app
         /// </summary>
         private void on_load_project( object sender, System.EventArgs e )
         {
-            mop_up_sacd_stt_unsaved_changes();
+            if( mop_up_sacd_stt_unsaved_changes() == false )
+            {
+                return;
+            }
 
             OpenFileDialog o_dialog = new OpenFileDialog();
             o_dialog.Filter = load_string_from_resource( "IDS_CMC_FILTER" );
 
             if( o_dialog.ShowDialog() == DialogResult.OK )
             {
+                IFormatter formatter = new BinaryFormatter();
+                formatter.Binder = new ProjectFileBinder();
+                Stream stream = new FileStream( o_dialog.FileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+                SacdAuthoringOb sacd_ob;
+                try
+                {
+                    sacd_ob = (SacdAuthoringOb) formatter.Deserialize( stream );
+                }
+                catch
+                {
+                    // A corrupt project or a file of another type loads nothing, and the open
+                    // project keeps its name.
+                    stream.Close();
+                    MessageBox.Show( this, o_dialog.FileName + this.load_string_from_resource( "IDS_COULD_NOT_BE_LOADED" ), this.load_string_from_resource( "IDS_ERROR" ) );
+                    return;
+                }
+
                 this.m_cmc_filepath = o_dialog.FileName;
                 this.Text = load_string_from_resource( "IDS_APP_TITLE" );
                 this.Text = this.Text + " - [" + m_cmc_filepath + "]";
-
-                IFormatter formatter = new BinaryFormatter();
-                formatter.Binder = new ProjectFileBinder();
-                Stream stream = new FileStream( this.m_cmc_filepath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                SacdAuthoringOb sacd_ob = (SacdAuthoringOb) formatter.Deserialize( stream );
 
                 // An empty path in the project means the area is off. Checked is set in code,
                 // which raises no Click, so the area helpers are called directly.

@@ -106,9 +106,18 @@ namespace sacd_authoring_app.tests
             Assert.IsTrue( sacd.SACD_LoadSttFile( stt_file( "disc.stt", STT ) ) );
             SacdAuthoringForm form = new_form();
             Reach.handler( form, "on_reset_2ch_stt" );
+            Reach.call( form, "log_2ch_EM", new DsdiffFile().mark( 0, DsdiffFile.TRACK_START ).write( path( "take.dff" ) ), true );
 
             List<string> seen = Modal.run( delegate { form.Close(); }, DialogResult.Yes, DialogResult.Cancel );
             Assert.AreEqual( "The SACD text has unsaved changes.\n\nDo you want to save the text now?\n", seen[1] );
+            Assert.IsTrue( form.Visible );
+            // The edit master was closed before the text prompt: the window no longer holds it.
+            Assert.AreEqual( IntPtr.Zero, Reach.get<IntPtr>( form, "m_2ch_em_handle" ) );
+            Assert.AreEqual( "", Reach.get<TextBox>( form, "m_two_chan_em_filepath" ).Text );
+
+            seen = Modal.run( delegate { form.Close(); }, DialogResult.Yes, DialogResult.Yes, DialogResult.Cancel, DialogResult.Cancel );
+            Assert.AreEqual( "file dialog", seen[2] );
+            Assert.AreEqual( 4, seen.Count );
             Assert.IsTrue( form.Visible );
 
             seen = Modal.run( delegate { form.Close(); }, DialogResult.Yes, DialogResult.Yes, path( "kept.stt" ) );
@@ -192,8 +201,10 @@ namespace sacd_authoring_app.tests
             {
                 new BinaryFormatter().Serialize( stream, new System.Collections.ArrayList() );
             }
-            Assert.Throws<SerializationException>( delegate {
-                Modal.run( delegate { Reach.handler( form, "on_load_project" ); }, path( "other.cmc" ) ); } );
+            seen = Modal.run( delegate { Reach.handler( form, "on_load_project" ); }, path( "other.cmc" ), DialogResult.OK );
+            Assert.AreEqual( path( "other.cmc" ) + " could not be loaded.", seen[1] );
+            Assert.AreEqual( "Super Audio CD Author - [" + path( "second.cmc" ) + "]", form.Text );
+            new FileStream( path( "other.cmc" ), FileMode.Open, FileAccess.ReadWrite, FileShare.None ).Close();
         }
 
         [Test]
