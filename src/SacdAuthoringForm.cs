@@ -240,15 +240,15 @@ namespace sacd_authoring_app
 
             // Image order matters: index 0 is the track icon and index 1 the index icon. The
             // Items.Insert calls in the PQ views depend on this.
-            ImageList m_image_list = new ImageList();
+            ImageList image_list = new ImageList();
 
-            m_image_list.Images.Add(new Bitmap(this.GetType(), "track_item.bmp"));
-            m_image_list.Images.Add(new Bitmap(this.GetType(), "index_item.bmp"));
+            image_list.Images.Add(new Bitmap(this.GetType(), "track_item.bmp"));
+            image_list.Images.Add(new Bitmap(this.GetType(), "index_item.bmp"));
             // Magenta marks the transparent pixels in all bundled bitmaps.
-            m_image_list.TransparentColor = Color.Magenta;
+            image_list.TransparentColor = Color.Magenta;
 
-            this.m_multi_chan_pq_list_view.SmallImageList = m_image_list;
-            this.m_two_chan_pq_list_view.SmallImageList = m_image_list;
+            this.m_multi_chan_pq_list_view.SmallImageList = image_list;
+            this.m_two_chan_pq_list_view.SmallImageList = image_list;
 
             this.m_2ch_bitmap = new Bitmap(this.GetType(), "2ch.bmp");
             this.m_2ch_bitmap.MakeTransparent(System.Drawing.Color.Magenta);
@@ -652,7 +652,7 @@ namespace sacd_authoring_app
 		this.m_two_chan_advanced.Text = "Advanced";
 		this.m_two_chan_advanced.Click += new System.EventHandler(this.on_advanced_two_chan);
 		this.m_two_chan_advanced.MouseHover += new System.EventHandler(this.on_mouse_over_two_chan_advanced);
-		this.m_two_chan_advanced.MouseLeave += new System.EventHandler(this.om_mouse_leave_two_chan_advanced);
+		this.m_two_chan_advanced.MouseLeave += new System.EventHandler(this.on_mouse_leave_two_chan_advanced);
 		// 
 		// m_two_chan_format
 		// 
@@ -3691,10 +3691,10 @@ namespace sacd_authoring_app
 
                 // Waits until the progress dialog reports completion; this is skipped when a link
                 // was missing.
-                bool siginal_finished = missing_link_to_em;
-                while (siginal_finished == false)
+                bool signal_finished = missing_link_to_em;
+                while (signal_finished == false)
                 {
-                    sacd.SACD_PollProgressDialog(disc_length, ref siginal_finished);
+                    sacd.SACD_PollProgressDialog(disc_length, ref signal_finished);
                 }
 
                 if (report_success == true)
@@ -3937,7 +3937,7 @@ namespace sacd_authoring_app
             this.m_status_bar.Text = this.load_string_from_resource( "IDS_OVER_2CH_ADVANCED" );
         }
 
-        private void om_mouse_leave_two_chan_advanced( object sender, System.EventArgs e )
+        private void on_mouse_leave_two_chan_advanced( object sender, System.EventArgs e )
         {
             this.m_status_bar.Text = "";
         }
@@ -4538,8 +4538,8 @@ namespace sacd_authoring_app
             DateTime day_time = DateTime.Now;
             // Uses the en-US long date pattern, so the default name does not depend on the user's
             // culture.
-            CultureInfo invariant_culture = new CultureInfo("en-US");
-            default_name.Append(day_time.ToString("D", invariant_culture));
+            CultureInfo en_us_culture = new CultureInfo("en-US");
+            default_name.Append(day_time.ToString("D", en_us_culture));
             default_name.Append( '_' );
             sacd.SACD_ReadMasterDlg( "", "", default_name.ToString(), ref master_file_state_1, ref master_file_state_2 );
 
