@@ -3105,8 +3105,8 @@ namespace sacd_authoring_app
             // True means tape; false selects a disk image name further down.
             bool DVD_option = write_to_AIT_tape();
 
-            UInt16 two_fatal_error = 0;
-            UInt16 fatal_error = 0;
+            UInt16 two_chan_peak_status = 0;
+            UInt16 mch_peak_status = 0;
             IntPtr sav_handle_two;
             IntPtr sav_handle_multi;
 
@@ -3118,15 +3118,15 @@ namespace sacd_authoring_app
 
                 if(sav_handle_two.Equals(IntPtr.Zero) == false)
                 {
-                    if(sacd.SACD_DSDIFFGetMaxPeakCheckStatus(sav_handle_two, ref two_fatal_error) == false)
+                    if(sacd.SACD_DSDIFFGetMaxPeakCheckStatus(sav_handle_two, ref two_chan_peak_status) == false)
                     {
                         // something is wrong play it safe
-                        two_fatal_error = 0;
+                        two_chan_peak_status = 0;
                     }
                 }
 
                 // A stored over-limit status stops the write without a scan.
-                if(two_fatal_error == MAX_PEAK_LEVEL_EXCEEDS_SACD_LIMITS)
+                if(two_chan_peak_status == MAX_PEAK_LEVEL_EXCEEDS_SACD_LIMITS)
                 {
                     MessageBox.Show(this, "Error! - The 2ch DSD source material exceeds SACD max peak level of 3.10dB SACD! " +
                         "\n\nThis file cannot be used to generate a SACD CM!", load_string_from_resource("IDS_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -3140,14 +3140,14 @@ namespace sacd_authoring_app
 
                 if(sav_handle_multi.Equals(IntPtr.Zero) == false)
                 {
-                    if(sacd.SACD_DSDIFFGetMaxPeakCheckStatus(sav_handle_multi, ref fatal_error) == false)
+                    if(sacd.SACD_DSDIFFGetMaxPeakCheckStatus(sav_handle_multi, ref mch_peak_status) == false)
                     {
                         // something is wrong play it safe
-                        fatal_error = 0;
+                        mch_peak_status = 0;
                     }
                 }
 
-                if(fatal_error == MAX_PEAK_LEVEL_EXCEEDS_SACD_LIMITS)
+                if(mch_peak_status == MAX_PEAK_LEVEL_EXCEEDS_SACD_LIMITS)
                 {
                     MessageBox.Show(this, "Error! - The Multi channel DSD source material exceeds SACD max peak level of 3.10dB SACD! " +
                         "\n\nThis file cannot be used to generate a SACD CM!", load_string_from_resource("IDS_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -3157,7 +3157,7 @@ namespace sacd_authoring_app
 
             // The full scan runs only when the status is unknown, so a stored valid status (1)
             // skips it. A passing scan with had_error set also stops the write.
-            if(this.m_two_channel_area_check.Checked == true && this.m_2ch_em_is_already_dst_encoded == false && two_fatal_error == 0)
+            if(this.m_two_channel_area_check.Checked == true && this.m_2ch_em_is_already_dst_encoded == false && two_chan_peak_status == 0)
             {
                 bool had_error = false;
 
@@ -3174,7 +3174,7 @@ namespace sacd_authoring_app
                 }
             }
 
-            if(m_multi_channel_area_check.Checked == true && this.m_multi_ch_em_is_already_dst_encoded == false && fatal_error == 0)
+            if(m_multi_channel_area_check.Checked == true && this.m_multi_ch_em_is_already_dst_encoded == false && mch_peak_status == 0)
             {
                 bool had_error = false;
 
@@ -3247,7 +3247,7 @@ namespace sacd_authoring_app
             }
             sacd.SACD_SetDiscType(disc_type);
 
-            UInt16 no_two_channel_text_items = 0;
+            UInt16 two_channel_toc_size = 0;
             UInt32 two_channel_area_length = 0;
             UInt32 two_channel_track_length = 0;
 
@@ -3316,14 +3316,14 @@ namespace sacd_authoring_app
 
                 // Size of the 2-channel TOC, which follows its track data and is counted in the
                 // layout below.
-                no_two_channel_text_items = sacd.SACD_Get2ChAreaTocSize();
+                two_channel_toc_size = sacd.SACD_Get2ChAreaTocSize();
                 // End of the 2-channel track data: 640 plus the track sectors, for example 640 +
                 // 10,000 = 10,640.
                 two_channel_area_length = START_OF_TRACK_AREA + two_channel_track_length;
             }
 
 
-            UInt16 no_mch_text_items = 0;
+            UInt16 mch_toc_size = 0;
             uint start_area_multi = 0;
             uint track_area_two_start = 0;
             UInt32 end_of_area_two = 0;
@@ -3337,7 +3337,7 @@ namespace sacd_authoring_app
                     // The multi channel area follows the 2-channel TOC and starts on a 32-sector
                     // boundary. For example, 10,640 + 20 = 10,660 rounds up to 10,688, and its
                     // tracks start 96 sectors later at 10,784.
-                    start_area_multi = two_channel_area_length + no_two_channel_text_items;
+                    start_area_multi = two_channel_area_length + two_channel_toc_size;
 
                     if((start_area_multi % 32) != 0)
                     {
@@ -3411,7 +3411,7 @@ namespace sacd_authoring_app
                     return;
                 }
 
-                no_mch_text_items = sacd.SACD_GetMultiChAreaTocSize();
+                mch_toc_size = sacd.SACD_GetMultiChAreaTocSize();
                 // End of the multi channel tracks, rounded up to 32 sectors; the closing TOC
                 // follows there.
                 end_of_area_two = track_area_two_start + area_two_length;
@@ -3425,7 +3425,7 @@ namespace sacd_authoring_app
 
             // 544 is passed as the 2-channel start only when that area is present; otherwise 0 is
             // passed.
-            sacd.SACD_SetMasterDiscLinks(((this.m_two_channel_area_check.Checked == true) ? START_OF_AREA_TOC1 : 0), two_channel_area_length, no_two_channel_text_items, start_area_multi, end_of_area_two, no_mch_text_items);
+            sacd.SACD_SetMasterDiscLinks(((this.m_two_channel_area_check.Checked == true) ? START_OF_AREA_TOC1 : 0), two_channel_area_length, two_channel_toc_size, start_area_multi, end_of_area_two, mch_toc_size);
 
             if(sacd.SACD_SetMasterText() == false)
             {
@@ -3445,11 +3445,11 @@ namespace sacd_authoring_app
             // Total length in sectors: the end of the last area plus its closing TOC.
             if(this.m_multi_channel_area_check.Checked == true)
             {
-                disc_length = end_of_area_two + no_mch_text_items;
+                disc_length = end_of_area_two + mch_toc_size;
             }
             else
             {
-                disc_length = two_channel_area_length + no_two_channel_text_items;
+                disc_length = two_channel_area_length + two_channel_toc_size;
             }
 
             String file_name_string = "";
@@ -3499,7 +3499,7 @@ namespace sacd_authoring_app
             String authoring = "<Authoring specific details>";
 
 			// start a dvd progress bar
-		    sacd.SACD_OpenProgressDialog(disc_length , no_two_channel_text_items , two_channel_track_length , no_mch_text_items , area_two_length);
+		    sacd.SACD_OpenProgressDialog(disc_length , two_channel_toc_size , two_channel_track_length , mch_toc_size , area_two_length);
 
             uint written_length = 0;
             String log_filename = "";
