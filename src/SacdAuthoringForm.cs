@@ -3105,8 +3105,8 @@ namespace sacd_authoring_app
             // True means tape; false selects a disk image name further down.
             bool DVD_option = write_to_AIT_tape();
 
-            UInt16 two_chan_peak_status = 0;
-            UInt16 mch_peak_status = 0;
+            UInt16 two_chan_peak_status = MAX_PEAK_LEVEL_CHECK_UNKNOWN;
+            UInt16 mch_peak_status = MAX_PEAK_LEVEL_CHECK_UNKNOWN;
             IntPtr sav_handle_two;
             IntPtr sav_handle_multi;
 
@@ -3121,7 +3121,7 @@ namespace sacd_authoring_app
                     if(sacd.SACD_DSDIFFGetMaxPeakCheckStatus(sav_handle_two, ref two_chan_peak_status) == false)
                     {
                         // something is wrong play it safe
-                        two_chan_peak_status = 0;
+                        two_chan_peak_status = MAX_PEAK_LEVEL_CHECK_UNKNOWN;
                     }
                 }
 
@@ -3143,7 +3143,7 @@ namespace sacd_authoring_app
                     if(sacd.SACD_DSDIFFGetMaxPeakCheckStatus(sav_handle_multi, ref mch_peak_status) == false)
                     {
                         // something is wrong play it safe
-                        mch_peak_status = 0;
+                        mch_peak_status = MAX_PEAK_LEVEL_CHECK_UNKNOWN;
                     }
                 }
 
@@ -3157,7 +3157,7 @@ namespace sacd_authoring_app
 
             // The full scan runs only when the status is unknown, so a stored valid status (1)
             // skips it. A passing scan with had_error set also stops the write.
-            if(this.m_two_channel_area_check.Checked == true && this.m_2ch_em_is_already_dst_encoded == false && two_chan_peak_status == 0)
+            if(this.m_two_channel_area_check.Checked == true && this.m_2ch_em_is_already_dst_encoded == false && two_chan_peak_status == MAX_PEAK_LEVEL_CHECK_UNKNOWN)
             {
                 bool had_error = false;
 
@@ -3174,7 +3174,7 @@ namespace sacd_authoring_app
                 }
             }
 
-            if(m_multi_channel_area_check.Checked == true && this.m_multi_ch_em_is_already_dst_encoded == false && mch_peak_status == 0)
+            if(m_multi_channel_area_check.Checked == true && this.m_multi_ch_em_is_already_dst_encoded == false && mch_peak_status == MAX_PEAK_LEVEL_CHECK_UNKNOWN)
             {
                 bool had_error = false;
 
@@ -3193,7 +3193,7 @@ namespace sacd_authoring_app
 
             // The format radios are read only for the 2-channel area; the multi channel area is
             // always written with format 0.
-            byte packet_format = 0;
+            byte packet_format = FORMAT_DST_ENCODED;
 
             if(this.m_two_channel_area_check.Checked == true)
             {
@@ -3235,15 +3235,14 @@ namespace sacd_authoring_app
                 return;
             }
 
-            // Same values as CM_*_DISC_TYPE.
-            byte disc_type = 0;	// SACD_DISC_TYPE_SINGLE
+            byte disc_type = CM_SINGLE_DISC_TYPE;
             if(this.m_hybrid_type.Checked == true)
             {
-                disc_type = 1;	// SACD_DISC_TYPE_DUAL_AREA
+                disc_type = CM_HYBRID_DISC_TYPE;
             }
             else if(this.m_dual_type.Checked == true)
             {
-                disc_type = 2;	// SACD_DISC_TYPE_DUAL_DISC
+                disc_type = CM_DUAL_DISC_TYPE;
             }
             sacd.SACD_SetDiscType(disc_type);
 
@@ -3355,7 +3354,7 @@ namespace sacd_authoring_app
                 }
 
                 channel_count = sacd.SACD_DSDIFFGetNoChannels(this.m_multi_ch_em_handle);
-                area_two_length = sacd.SACD_SetMultiChAreaDataEx(0, no_frames_mch, mch_track_offset, mch_no_tracks, track_area_two_start, (byte)channel_count, this.m_multi_chan_em_filepath.Text, ref missing_link_to_em);
+                area_two_length = sacd.SACD_SetMultiChAreaDataEx(FORMAT_DST_ENCODED, no_frames_mch, mch_track_offset, mch_no_tracks, track_area_two_start, (byte)channel_count, this.m_multi_chan_em_filepath.Text, ref missing_link_to_em);
 
                 if(missing_link_to_em == true)
                 {
@@ -3555,7 +3554,7 @@ namespace sacd_authoring_app
                                 areas_written = sacd.SACD_ImageFileWritePaddingSectors(ref written_length, (start_area_multi - written_length)) == true &&
                                     sacd.SACD_ImageFileWriteMultiChAreaToc(ref written_length) == true &&
                                     sacd.SACD_ImageFileWritePaddingSectors(ref written_length, (track_area_two_start - written_length)) == true &&
-                                    sacd.SACD_ImageFileWriteMultiChTrackArea(ref written_length, 0, no_frames_mch, (byte)channel_count, ref missing_link_to_em,
+                                    sacd.SACD_ImageFileWriteMultiChTrackArea(ref written_length, FORMAT_DST_ENCODED, no_frames_mch, (byte)channel_count, ref missing_link_to_em,
                                     this.m_multi_chan_em_filepath.Text, IntPtr.Zero) == true;
 
                                 // write 0's until we get to the end of the disc
@@ -3589,7 +3588,7 @@ namespace sacd_authoring_app
                     // the same closing sequence as above.
                     if (sacd.SACD_ImageFileWriteMultiChAreaToc(ref written_length) == true &&
                         sacd.SACD_ImageFileWritePaddingSectors(ref written_length, (START_OF_TRACK_AREA - written_length)) == true &&
-                        sacd.SACD_ImageFileWriteMultiChTrackArea(ref written_length, 0, no_frames_mch, (byte)channel_count, ref missing_link_to_em,
+                        sacd.SACD_ImageFileWriteMultiChTrackArea(ref written_length, FORMAT_DST_ENCODED, no_frames_mch, (byte)channel_count, ref missing_link_to_em,
                               this.m_multi_chan_em_filepath.Text, IntPtr.Zero) == true)
                     {
                         areas_written = true;
@@ -4340,9 +4339,9 @@ namespace sacd_authoring_app
 
                 // Exactly one radio is checked for values 0, 1 and 2; any other value leaves none
                 // checked.
-                this.m_hybrid_type.Checked = ( sacd_ob.m_disc_type == 1 );	/* SACD_DISC_TYPE_DUAL_AREA */
-                this.m_single_type.Checked = ( sacd_ob.m_disc_type == 0 );	/* SACD_DISC_TYPE_SINGLE */
-                this.m_dual_type.Checked = ( sacd_ob.m_disc_type == 2 );	/* SACD_DISC_TYPE_DUAL_DISC */
+                this.m_hybrid_type.Checked = ( sacd_ob.m_disc_type == CM_HYBRID_DISC_TYPE );
+                this.m_single_type.Checked = ( sacd_ob.m_disc_type == CM_SINGLE_DISC_TYPE );
+                this.m_dual_type.Checked = ( sacd_ob.m_disc_type == CM_DUAL_DISC_TYPE );
 
                 // An unknown format value leaves the radios as they were.
                 switch( sacd_ob.m_frame_format )
@@ -4435,28 +4434,28 @@ namespace sacd_authoring_app
             sacd_ob.m_hybrid_disc = this.m_hybrid_type.Checked;
             if( this.m_hybrid_type.Checked == true )
             {
-                sacd_ob.m_disc_type = 1;	// SACD_DISC_TYPE_DUAL_AREA
+                sacd_ob.m_disc_type = CM_HYBRID_DISC_TYPE;
             }
             else if( this.m_single_type.Checked == true )
             {
-                sacd_ob.m_disc_type = 0;	// SACD_DISC_TYPE_SINGLE
+                sacd_ob.m_disc_type = CM_SINGLE_DISC_TYPE;
             }
             else if( this.m_dual_type.Checked == true )
             {
-                sacd_ob.m_disc_type = 2;	// SACD_DISC_TYPE_DUAL_DISC
+                sacd_ob.m_disc_type = CM_DUAL_DISC_TYPE;
             }
 
             if( this.m_format_dst.Checked == true )
             {
-                sacd_ob.m_frame_format = 0;	// DST_ENCODED
+                sacd_ob.m_frame_format = FORMAT_DST_ENCODED;
             }
             else if( this.m_format_3_in_14.Checked == true )
             {
-                sacd_ob.m_frame_format = 2;	// THREE_IN_14
+                sacd_ob.m_frame_format = FORMAT_3_IN_14;
             }
             else if( this.m_format_3_in_16.Checked == true )
             {
-                sacd_ob.m_frame_format = 3;	// THREE_IN_16
+                sacd_ob.m_frame_format = FORMAT_3_IN_16;
             }
 
             IFormatter formatter = new BinaryFormatter();
@@ -4489,7 +4488,7 @@ namespace sacd_authoring_app
                 ( this.m_multi_channel_area_check.Checked == true &&
                 ( this.m_multi_chan_em_filepath.Text.Equals("") == false ) ) )
             {
-                byte packet_format = 0;
+                byte packet_format = FORMAT_DST_ENCODED;
 
                 if( this.m_format_3_in_14.Checked == true )
                 {
@@ -4500,14 +4499,14 @@ namespace sacd_authoring_app
                     packet_format = FORMAT_3_IN_16;
                 }
 
-                byte disc_type = 0;		// SACD_DISC_TYPE_SINGLE 
+                byte disc_type = CM_SINGLE_DISC_TYPE;
                 if( this.m_hybrid_type.Checked == true )
                 {
-                    disc_type = 1;		// SACD_DISC_TYPE_DUAL_AREA or hybrid
+                    disc_type = CM_HYBRID_DISC_TYPE;
                 }
                 else if( this.m_dual_type.Checked == true )
                 {
-                    disc_type = 2;		// SACD_DISC_TYPE_DUAL_DISC
+                    disc_type = CM_DUAL_DISC_TYPE;
                 }
 
                 if( sacd.SACD_DSTEstimateCompressionGain( ( this.m_two_channel_area_check.Checked == true ) ? this.m_two_chan_em_filepath.Text : "", ( ( this.m_2ch_em_is_already_dst_encoded == false ) && ( this.m_format_dst.Checked == true ) ) ,
