@@ -1417,7 +1417,7 @@ namespace sacd_authoring_app
                 UInt32 length = 0;
                 UInt16 no_indices = 0;
                 UInt16 pre_emphasis = 0;
-                bool had_pq = sacd.SACD_DSDIFFGetTrackInfo(this.m_2ch_em_handle, track_counter, ref start, ref length, ref no_indices, ref pre_emphasis);
+                sacd.SACD_DSDIFFGetTrackInfo(this.m_2ch_em_handle, track_counter, ref start, ref length, ref no_indices, ref pre_emphasis);
 
                 ListViewItem pq_text_item = this.m_two_chan_pq_list_view.Items.Insert(no_track_info, this.load_string_from_resource("IDS_TRACK") + " " + (track_counter + 1).ToString(), 0);
                 // Track starts are absolute in the file, while disc_start is in frames. It is
@@ -1481,7 +1481,7 @@ namespace sacd_authoring_app
                 UInt32 length = 0;
                 UInt16 no_indices = 0;
                 UInt16 pre_emphasis = 0;
-                bool had_pq = sacd.SACD_DSDIFFGetTrackInfo(this.m_multi_ch_em_handle, track_counter, ref start, ref length, ref no_indices, ref pre_emphasis);
+                sacd.SACD_DSDIFFGetTrackInfo(this.m_multi_ch_em_handle, track_counter, ref start, ref length, ref no_indices, ref pre_emphasis);
 
                 ListViewItem pq_text_item = this.m_multi_chan_pq_list_view.Items.Insert(no_track_info, this.load_string_from_resource("IDS_TRACK") + " " + (track_counter + 1).ToString(), 0);
                 pq_text_item.SubItems.Add(to_timecode(start - (disc_start * CD_SAMPLES_PER_FRAME), this.m_timecode_view_mode));
@@ -3657,8 +3657,7 @@ namespace sacd_authoring_app
                 // reports are kept.
                 while (file_is_new == false)
                 {
-                    String consider_file = over_file;
-                    consider_file = consider_file + extender + ".htm";
+                    String consider_file = over_file + extender + ".htm";
 
                     if (File.Exists(consider_file) == false)
                     {
@@ -4789,7 +4788,7 @@ namespace sacd_authoring_app
         /// </summary>
         private void on_launch_author_help_files( object sender, System.EventArgs e )
         {
-            StringBuilder help_filepathspec = new StringBuilder( Application.ExecutablePath.ToString() );
+            StringBuilder help_filepathspec = new StringBuilder( Application.ExecutablePath );
 
             // the help file is expected beside the executable
             if( help_filepathspec.ToString().EndsWith( "sacd_authoring_app.exe" ) )
