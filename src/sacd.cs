@@ -31,7 +31,7 @@ namespace sacd_authoring_app
 	/// and to SACD_CloseDSDIFF.
 	/// </summary>
 	[DllImport("SACD.dll", CharSet=CharSet.Ansi)] public static extern System.IntPtr SACD_OpenDSDIFF([MarshalAs(UnmanagedType.LPStr)] string file_path);
-	[DllImport("SACD.dll", CharSet=CharSet.Ansi)] public static extern bool SACD_ReadDSDIFFFile( IntPtr hndle,
+	[DllImport("SACD.dll", CharSet=CharSet.Ansi)] public static extern bool SACD_ReadDSDIFFFile( IntPtr handle,
 																								 bool flag_zero_marker_offsets);
 	[DllImport("SACD.dll", CharSet=CharSet.Ansi)] public static extern void SACD_CloseDSDIFF( IntPtr handle );
 	[DllImport("SACD.dll", CharSet=CharSet.Ansi, CallingConvention=CallingConvention.StdCall)] public static extern bool SACD_is_DST_DSDIFF( IntPtr handle);
